@@ -61,6 +61,7 @@ public class AnswerSheetTests
 
     [Theory]
     [InlineData(3)] // fewer entries than rows: the rest stay unanswered
+    [InlineData(30)] // more entries than rows: every row restored, without throwing
     public void Start_RestoresSavedChoices(int entries)
     {
         int[] saved = Enumerable.Range(0, entries).Select(i => i % 5 - 1).ToArray();
@@ -77,5 +78,44 @@ public class AnswerSheetTests
         Example.Type("1 B");
         Assert.False(Example.Type("Z M O"));
         Assert.Equal(Json(Enumerable.Repeat(-1, 27)), File.ReadAllText(SD));
+    }
+
+    [Fact]
+    public void O_WithoutZAndMHeld_DoesNothing()
+    {
+        PlayerLoop.Play();
+        Example.Type("1 B");
+        Assert.True(Example.Type("O"));
+        Assert.True(Example.Type("Z O"));
+        Assert.Equal(1, Rows[0].choiceMade);
+    }
+
+    [Fact]
+    public void Chooser_IgnoresASecondChoice_AndResetRestoresTheFirstButtonsColours()
+    {
+        PlayerLoop.Play();
+        OneTimeChooser row = Rows[0];
+        ColorBlock first = row.buttons[0].colors;
+        row.Options_Chosen(row.buttons[1]);
+        ColorBlock[] chosen = row.buttons.Select(b => b.colors).ToArray();
+        row.Options_Chosen(row.buttons[2]);
+        Assert.Equal(1, row.choiceMade);
+        Assert.Equal(chosen, row.buttons.Select(b => b.colors));
+        row.Reset_Choice();
+        Assert.Equal(-1, row.choiceMade);
+        Assert.All(row.buttons, b => Assert.Equal(first, b.colors));
+    }
+
+    [Fact]
+    public void SecondSheetOrSaveLoad_RemovesItself()
+    {
+        AnswerSheet second = scene.AddComponent<AnswerSheet>();
+        second.answerThingyPrefab = AnswerSheet.instance.answerThingyPrefab;
+        second.answerThingiesParent = AnswerSheet.instance.answerThingiesParent;
+        scene.AddComponent<SaveLoad>();
+        PlayerLoop.Play();
+        Assert.Equal(27, Rows.Length);
+        // One load: the scene's SaveData and the one clean SaveData it makes.
+        Assert.Equal(2, scene.transform.GetComponentsInChildren<SaveData>().Length);
     }
 }
