@@ -12,7 +12,7 @@ public static class Example
 {
     public static void Main()
     {
-        Application.dataPath = Environment.CurrentDirectory;
+        Application.persistentDataPath = Environment.CurrentDirectory;
         Build();
         // The first frames start the scene and run the delayed load.
         bool playing = PlayerLoop.Play();

@@ -30,9 +30,8 @@ public class SaveLoad : MonoBehaviour
 
         path = Application.persistentDataPath + "/Data.txt";
 
-        // Reading and writing use the data folder path; the persistent-data paths are built but
-        // never used.
-        jsonPath = Application.dataPath + Path.AltDirectorySeparatorChar + "SD.json";
+        // Reading and writing use the persistent-data folder, which a built player can write to.
+        jsonPath = Application.persistentDataPath + Path.AltDirectorySeparatorChar + "SD.json";
         jsonPersistentPath = Application.persistentDataPath + Path.AltDirectorySeparatorChar + "SD.json";
     }
 

@@ -13,16 +13,17 @@ public class AnswerSheetTests
 {
     readonly GameObject scene;
 
-    /// <summary>Each test starts the program afresh in a fresh data folder.</summary>
+    /// <summary>Each test starts the program afresh in a fresh persistent folder, beside a read-only data folder.</summary>
     public AnswerSheetTests()
     {
-        Application.dataPath = Directory.CreateTempSubdirectory().FullName;
+        Application.dataPath = "/proc";
+        Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
         AnswerSheet.instance = null;
         SaveLoad.instance = null;
         scene = Example.Build();
     }
 
-    static string SD => Path.Combine(Application.dataPath, "SD.json");
+    static string SD => Path.Combine(Application.persistentDataPath, "SD.json");
 
     static OneTimeChooser[] Rows => AnswerSheet.instance.answerThingiesParent.GetComponentsInChildren<OneTimeChooser>();
 
