@@ -77,10 +77,9 @@ public class SaveLoad : MonoBehaviour
         {
             saveData.Update_Data();
 
-            string p = jsonPath;
             // JsonUtility writes only the serialized fields, here the choices list.
             string json = JsonUtility.ToJson(saveData);
-            using (StreamWriter newWriter = new StreamWriter(p))
+            using (StreamWriter newWriter = new StreamWriter(jsonPath))
             {
                 newWriter.Write(json);
             }
