@@ -34,7 +34,7 @@ public class SaveData : MonoBehaviour
             for (int i = 0; i < Mathf.Clamp(choices.Count, 0, chooserThingies.Length); i++)
             {
                 // Throws on any entry that isn't an integer.
-                chooserThingies[i].Set_Choice_Directly(int.Parse(choices[i].ToString()));
+                chooserThingies[i].Set_Choice_Directly(int.Parse(choices[i]));
             }
         }
     }
